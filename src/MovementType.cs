@@ -1,0 +1,6 @@
+public enum MovementType
+{
+	Normal,
+	Slow,
+	Fast,
+}

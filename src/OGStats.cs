@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class OGStats
+{
+	public float AppTimeInSeconds => Time.time;
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class RoundData
+{
+	public bool IsFromLeft;
+	public MovementType MovementType;
+	public SpeedType SpeedType;
+}

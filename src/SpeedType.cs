@@ -1,0 +1,5 @@
+public enum SpeedType
+{
+	Nothing,
+	ImpulseEaseOut,
+}
