@@ -125,9 +125,21 @@ public class LeanTween : MonoBehaviour
 		return tween;
 	}
 
+	/// <summary>
+	/// Tweens a float from the value it has when the tween starts.
+	/// </summary>
+	private static LTDescr Tween(GameObject target, float time, Func<float> from, float to, Action<float> set)
+	{
+		return Add(target, time, () =>
+		{
+			float start = from();
+			return t => set(start + (to - start) * t);
+		});
+	}
+
 	public static LTDescr value(GameObject target, Action<float> callOnUpdate, float from, float to, float time)
 	{
-		return Add(target, time, () => t => callOnUpdate(from + (to - from) * t));
+		return Tween(target, time, () => from, to, callOnUpdate);
 	}
 
 	public static LTDescr value(GameObject target, Action<Vector2> callOnUpdate, Vector2 from, Vector2 to, float time)
@@ -151,29 +163,17 @@ public class LeanTween : MonoBehaviour
 
 	public static LTDescr moveLocalX(GameObject target, float to, float time)
 	{
-		return Add(target, time, () =>
-		{
-			float from = target.transform.localPosition.x;
-			return t => target.transform.localPosition.x = from + (to - from) * t;
-		});
+		return Tween(target, time, () => target.transform.localPosition.x, to, x => target.transform.localPosition.x = x);
 	}
 
 	public static LTDescr moveLocalY(GameObject target, float to, float time)
 	{
-		return Add(target, time, () =>
-		{
-			float from = target.transform.localPosition.y;
-			return t => target.transform.localPosition.y = from + (to - from) * t;
-		});
+		return Tween(target, time, () => target.transform.localPosition.y, to, y => target.transform.localPosition.y = y);
 	}
 
 	public static LTDescr rotateZ(GameObject target, float to, float time)
 	{
-		return Add(target, time, () =>
-		{
-			float from = target.transform.localEulerAngles.z;
-			return t => target.transform.localEulerAngles.z = from + (to - from) * t;
-		});
+		return Tween(target, time, () => target.transform.localEulerAngles.z, to, z => target.transform.localEulerAngles.z = z);
 	}
 
 	public static LTDescr scale(GameObject target, Vector3 to, float time)
@@ -188,11 +188,7 @@ public class LeanTween : MonoBehaviour
 	public static LTDescr textAlpha(RectTransform rectTransform, float to, float time)
 	{
 		Text text = rectTransform.GetComponent<Text>();
-		return Add(rectTransform.gameObject, time, () =>
-		{
-			float from = text.color.a;
-			return t => text.color.a = from + (to - from) * t;
-		});
+		return Tween(rectTransform.gameObject, time, () => text.color.a, to, alpha => text.color.a = alpha);
 	}
 
 	public static void cancel(GameObject target)
