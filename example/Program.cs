@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 
 // The host's frame loop: starts the analytics stand-in, opens the scene, then runs frames of 1/60 s
@@ -19,10 +17,7 @@ for (int i = 0; i + 1 < args.Length; i++)
 	}
 }
 
-TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-probe.Start();
-int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-probe.Stop();
+int port = AnalyticsStandIn.FreePort();
 new AnalyticsStandIn(port, dataFolder, Engine.Print);
 
 var taps = Console.In.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)

@@ -215,7 +215,7 @@ public class JobTests
 	[Fact]
 	public void AnalyticsReachTheServer()
 	{
-		int port = Play.FreePort();
+		int port = AnalyticsStandIn.FreePort();
 		string received = Directory.CreateTempSubdirectory("analytics").FullName;
 		new AnalyticsStandIn(port, received, line => { });
 		Play play = new Play(analyticsUrl: $"http://127.0.0.1:{port}/");

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -29,15 +27,6 @@ public class Play
 
 	public GameDb GameDb => TechMgr.Datastore.GameDb;
 	public GameDb SavedGameDb => JsonUtility.FromJson<GameDb>(File.ReadAllText(Path.Combine(Folder, "GameDb.json")));
-
-	public static int FreePort()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
-	}
 
 	public void Reopen(string analyticsUrl = null)
 	{

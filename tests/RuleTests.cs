@@ -111,7 +111,7 @@ public class RuleTests
 	[Fact]
 	public void AFailedPostKeepsItsEntries()
 	{
-		Play play = new Play(analyticsUrl: $"http://127.0.0.1:{Play.FreePort()}/");
+		Play play = new Play(analyticsUrl: $"http://127.0.0.1:{AnalyticsStandIn.FreePort()}/");
 		play.GameDb.StageModeAnalyticsDataList.Add(new StageModeAnalyticData { DeadAt = "3" });
 		TechMgr.AnalyticsServer.PostDataToServer();
 

@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text.Json;
 using System.Threading;
 
@@ -22,6 +23,18 @@ public class AnalyticsStandIn
 		listener.Prefixes.Add($"http://127.0.0.1:{port}/");
 		listener.Start();
 		new Thread(Serve) { IsBackground = true }.Start();
+	}
+
+	/// <summary>
+	/// A loopback port that nothing listens on now, for the caller to choose.
+	/// </summary>
+	public static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
 	}
 
 	private void Serve()
