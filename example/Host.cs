@@ -40,7 +40,7 @@ public static class Host
 				"MainImage2" => Panel("Main2 Image", canvas, 2000f),
 				"HitNowText" => Add<Text>(field.Name, canvas, "HIT NOW!", false),
 				"SweetSpotGroup" => Add<Image>(field.Name, canvas, null, false).gameObject,
-				"OnScreenTuner" => Add<OnScreenTuner>(field.Name, canvas, null, false),
+				"OnScreenTuner" => Tuner(canvas),
 				_ when field.FieldType == typeof(Image) => Add<Image>(field.Name, canvas),
 				_ when field.FieldType == typeof(Text) => Add<Text>(field.Name, canvas),
 				_ when field.FieldType == typeof(TouchTableNotification) => Add<TouchTableNotification>(field.Name, canvas),
@@ -79,6 +79,13 @@ public static class Host
 			"ManBFastStartBall" => 25,
 			_ => 8,
 		};
+	}
+
+	private static OnScreenTuner Tuner(GameObject canvas)
+	{
+		OnScreenTuner tuner = Add<OnScreenTuner>("OnScreenTuner", canvas, null, false);
+		Add<Text>("Tuner Text", tuner.gameObject, "TUNER");
+		return tuner;
 	}
 
 	private static Image Panel(string name, GameObject canvas, float x)
