@@ -833,9 +833,9 @@ public class GameScene : BaseScene
 				StopCoroutine("StartBallAnim");
 				StartCoroutine("BallTrailAnim");
 			}
-			// The serve reports a fixed hit window of frames 6 to 11.
-			analyticsData.HitStartFrame = 6f;
-			analyticsData.HitEndFrame = 11f;
+			// The serve reports its fixed hit window of frames 10 to 20.
+			analyticsData.HitStartFrame = 10f;
+			analyticsData.HitEndFrame = 20f;
 		}
 		if (IsAbleToHitBack && IsBallFromLeft == IsPlayerAtLeft)
 		{

@@ -101,6 +101,10 @@ public class JobTests
 		Assert.Equal("0", entry.DeadAt);
 		Assert.Equal(press == "GoRight", entry.IsWrongSide);
 		Assert.Equal("Left Fast Nothing", entry.CurBallType);
+		if (press != null)
+		{
+			Assert.Equal((10f, 20f), (entry.HitStartFrame, entry.HitEndFrame));
+		}
 	}
 
 	[Fact]
