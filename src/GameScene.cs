@@ -123,7 +123,7 @@ public class GameScene : BaseScene
 
 	[Header("KeyFrame")]
 	private int PlayerHitBackStartFrame;
-	private int PLayerHitBackEndFrame;
+	private int PlayerHitBackEndFrame;
 	private int TouchTableFrame;
 	private int TouchEnemyTableFrame;
 	#endregion
@@ -134,9 +134,9 @@ public class GameScene : BaseScene
 	public int RemainGoal = 10;
 	public bool IsDidntSwing = true;
 	private int LeftFastPlayerHitBackStartFrame = 8;
-	private int LeftFastPLayerHitBackEndFrame = 19;
+	private int LeftFastPlayerHitBackEndFrame = 19;
 	private int RightFastPlayerHitBackStartFrame = 8;
-	private int RightFastPLayerHitBackEndFrame = 21;
+	private int RightFastPlayerHitBackEndFrame = 21;
 	private int LeftSlowPlayerHitBackStartFrame = 17;
 	private int LeftSlowPlayerHitBackEndFrame = 27;
 	private int RightSlowPlayerHitBackStartFrame = 20;
@@ -378,7 +378,7 @@ public class GameScene : BaseScene
 			{
 				BallTrailSequenceTmp = Stage_SlowBallL;
 				PlayerHitBackStartFrame = LeftSlowPlayerHitBackStartFrame;
-				PLayerHitBackEndFrame = LeftSlowPlayerHitBackEndFrame;
+				PlayerHitBackEndFrame = LeftSlowPlayerHitBackEndFrame;
 				TouchTableFrame = LeftSlowTouchTableFrame;
 				LeftSlowBallTrailImage.gameObject.SetActive(true);
 				BallTrailImage = LeftSlowBallTrailImage;
@@ -418,7 +418,7 @@ public class GameScene : BaseScene
 			{
 				BallTrailSequenceTmp = Stage_FastBallL;
 				PlayerHitBackStartFrame = LeftFastPlayerHitBackStartFrame;
-				PLayerHitBackEndFrame = LeftFastPLayerHitBackEndFrame;
+				PlayerHitBackEndFrame = LeftFastPlayerHitBackEndFrame;
 				TouchTableFrame = LeftFastTouchTableFrame;
 				LeftFastBallTrailImage.gameObject.SetActive(true);
 				BallTrailImage = LeftFastBallTrailImage;
@@ -436,7 +436,7 @@ public class GameScene : BaseScene
 			{
 				BallTrailSequenceTmp = Stage_SlowBallR;
 				PlayerHitBackStartFrame = RightSlowPlayerHitBackStartFrame;
-				PLayerHitBackEndFrame = RightSlowPlayerHitBackEndFrame;
+				PlayerHitBackEndFrame = RightSlowPlayerHitBackEndFrame;
 				TouchTableFrame = RightSlowTouchTableFrame;
 				RightSlowBallTrailImage.gameObject.SetActive(true);
 				BallTrailImage = RightSlowBallTrailImage;
@@ -473,7 +473,7 @@ public class GameScene : BaseScene
 			{
 				BallTrailSequenceTmp = Stage_FastBallR;
 				PlayerHitBackStartFrame = RightFastPlayerHitBackStartFrame;
-				PLayerHitBackEndFrame = RightFastPLayerHitBackEndFrame;
+				PlayerHitBackEndFrame = RightFastPlayerHitBackEndFrame;
 				TouchTableFrame = RightFastTouchTableFrame;
 				RightFastBallTrailImage.gameObject.SetActive(true);
 				BallTrailImage = RightFastBallTrailImage;
@@ -518,7 +518,7 @@ public class GameScene : BaseScene
 		// The hit frame is reset each round. ManASwingAnim fills it in if the player swings.
 		analyticsData.HitFrame = 0;
 		analyticsData.HitStartFrame = (float)PlayerHitBackStartFrame;
-		analyticsData.HitEndFrame = (float)PLayerHitBackEndFrame;
+		analyticsData.HitEndFrame = (float)PlayerHitBackEndFrame;
 	}
 
 	public void StagePass()
@@ -539,7 +539,7 @@ public class GameScene : BaseScene
 			ChangeTrialImage();
 			BallTrailImage.enabled = true;
 			// Frames are indexed from 0 to Length-1. CurSpriteIndex must stay inside the current
-			// sequence, including when a hit jumps it to PLayerHitBackEndFrame.
+			// sequence, including when a hit jumps it to PlayerHitBackEndFrame.
 			BallTrailImage.sprite = BallTrailSequenceTmp[CurSpriteIndex];
 			// The opponent's swing is started at different frames depending on the next ball. For
 			// a slow next ball it starts here, on the last frame. For any other next ball it
@@ -591,7 +591,7 @@ public class GameScene : BaseScene
 				}
 
 			}
-			else if (CurSpriteIndex == PLayerHitBackEndFrame)
+			else if (CurSpriteIndex == PlayerHitBackEndFrame)
 			{
 				IsAbleToHitBack = false;
 				if (GameMgr.Instance.CurStageOrder <= 2)
@@ -661,7 +661,7 @@ public class GameScene : BaseScene
 						// frame to 1 at the end frame. For a left fast ball the window is frames 8
 						// to 19, so a hit on frame 10 gives (10-8)/(19-8) ≈ 0.18. That is below
 						// 0.4, so it counts as a sweet spot.
-						sweetSpotFactor = ((ManHitIndex - (float)PlayerHitBackStartFrame) / ((float)PLayerHitBackEndFrame - (float)PlayerHitBackStartFrame));
+						sweetSpotFactor = ((ManHitIndex - (float)PlayerHitBackStartFrame) / ((float)PlayerHitBackEndFrame - (float)PlayerHitBackStartFrame));
 						if (sweetSpotFactor < 0.4f)
 						{
 
@@ -843,7 +843,7 @@ public class GameScene : BaseScene
 			ManHitIndex = CurSpriteIndex;
 			// Jumping to the window's end frame makes BallTrailAnim handle the hit at its next
 			// step, instead of waiting for the ball to reach that frame.
-			CurSpriteIndex = PLayerHitBackEndFrame;
+			CurSpriteIndex = PlayerHitBackEndFrame;
 			TurnOnTrailImage(CurTailMovementTmp);
 			BallTrailAnimDelay = new WaitForSeconds(MiddleFrameRate);
 			GameMgr.Instance.Audios.PlaySfx(GameMgr.Instance.Audios.PingPongPlayer);
@@ -1372,7 +1372,7 @@ public class GameScene : BaseScene
 			// end frame of the hit window.
 			if (IsHitBack == true)
 			{
-				CurSpriteIndex = PLayerHitBackEndFrame;
+				CurSpriteIndex = PlayerHitBackEndFrame;
 				StartCoroutine("BallTrailAnim");
 				StopCoroutine("StartBallAnim");
 			}
@@ -2079,7 +2079,7 @@ public class GameScene : BaseScene
 			ChangeTrialImage_AnimationSandBox();
 			BallTrailImage.enabled = true;
 			BallTrailImage.sprite = BallTrailSequenceTmp[CurSpriteIndex];
-			if (CurSpriteIndex == PLayerHitBackEndFrame + 2)
+			if (CurSpriteIndex == PlayerHitBackEndFrame + 2)
 			{
 				if (NextMovementType == MovementType.Slow)
 				{
@@ -2123,7 +2123,7 @@ public class GameScene : BaseScene
 				}
 
 			}
-			else if (CurSpriteIndex == PLayerHitBackEndFrame)
+			else if (CurSpriteIndex == PlayerHitBackEndFrame)
 			{
 				IsAbleToHitBack = false;
 
