@@ -536,7 +536,7 @@ public class GameScene : BaseScene
 		SetCurRoundDirection();
 		while (true)
 		{
-			ChangeTrialImage();
+			ChangeTrailImage();
 			BallTrailImage.enabled = true;
 			// Frames are indexed from 0 to Length-1. CurSpriteIndex must stay inside the current
 			// sequence, including when a hit jumps it to PlayerHitBackEndFrame.
@@ -1434,7 +1434,7 @@ public class GameScene : BaseScene
 	/// These frame numbers mark where the trail switches to the player-side image for each
 	/// direction and speed.
 	/// </summary>
-	public void ChangeTrialImage()
+	public void ChangeTrailImage()
 	{
 		if (IsBallFromLeft & CurMovementType == MovementType.Slow)
 		{
@@ -2076,7 +2076,7 @@ public class GameScene : BaseScene
 		CurMovementType = MovementType.Fast;
 		while (true)
 		{
-			ChangeTrialImage_AnimationSandBox();
+			ChangeTrailImage_AnimationSandBox();
 			BallTrailImage.enabled = true;
 			BallTrailImage.sprite = BallTrailSequenceTmp[CurSpriteIndex];
 			if (CurSpriteIndex == PlayerHitBackEndFrame + 2)
@@ -2179,7 +2179,7 @@ public class GameScene : BaseScene
 			yield return BallTrailAnimDelay_SandBox;
 		}
 	}
-	private void ChangeTrialImage_AnimationSandBox()
+	private void ChangeTrailImage_AnimationSandBox()
 	{
 		if (IsBallFromLeft & CurMovementType == MovementType.Slow)
 		{
