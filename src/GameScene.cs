@@ -517,8 +517,8 @@ public class GameScene : BaseScene
 
 		// The hit frame is reset each round. ManASwingAnim fills it in if the player swings.
 		analyticsData.HitFrame = 0;
-		analyticsData.HitStartFrame = (float)PlayerHitBackStartFrame;
-		analyticsData.HitEndFrame = (float)PlayerHitBackEndFrame;
+		analyticsData.HitStartFrame = PlayerHitBackStartFrame;
+		analyticsData.HitEndFrame = PlayerHitBackEndFrame;
 	}
 
 	public void StagePass()
@@ -661,7 +661,7 @@ public class GameScene : BaseScene
 						// frame to 1 at the end frame. For a left fast ball the window is frames 8
 						// to 19, so a hit on frame 10 gives (10-8)/(19-8) ≈ 0.18. That is below
 						// 0.4, so it counts as a sweet spot.
-						sweetSpotFactor = ((ManHitIndex - (float)PlayerHitBackStartFrame) / ((float)PlayerHitBackEndFrame - (float)PlayerHitBackStartFrame));
+						sweetSpotFactor = ((ManHitIndex - (float)PlayerHitBackStartFrame) / (PlayerHitBackEndFrame - PlayerHitBackStartFrame));
 						if (sweetSpotFactor < 0.4f)
 						{
 
